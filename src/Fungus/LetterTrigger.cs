@@ -1,0 +1,61 @@
+using UnityEngine;
+
+namespace Fungus
+{
+    [EventHandlerInfo("", 
+                      "Trigger Letter", 
+                      "Start the letter when this trigger is entered.")]
+	public class LetterTrigger : EventHandler 
+	{
+		public enum TriggerType
+		{
+			TriggerEnter,
+			TriggerExit,
+			TriggerStay
+		}
+		/// <summary>
+		/// The type of trigger event to trigger on.
+		/// </summary>
+		[Tooltip("The type of trigger event to trigger on")]
+		public TriggerType triggerType;
+		
+		
+		/// <summary>
+		/// These handlers ignore triggerType: each one runs the block whenever the player's root
+		/// object enters, exits or stays.
+		/// </summary>
+		protected virtual void OnTriggerEnter(Collider col)
+		{
+			if (col.transform.root.tag == "Player")
+			{
+				Invoke("DoEvent", 0f);
+			}
+		}
+		
+		
+		protected virtual void OnTriggerExit(Collider col)
+		{
+			if (col.transform.root.tag == "Player" )
+			{
+				Invoke("DoEvent", 0f);
+			}
+		}
+		
+		
+		/// <summary>
+		/// This fires on every physics step while the player remains inside the zone.
+		/// </summary>
+		protected virtual void OnTriggerStay(Collider col)
+		{
+			if (col.transform.root.tag == "Player")
+			{
+				Invoke("DoEvent", 0f);
+			}
+		}
+
+        protected virtual void DoEvent()
+		{
+			ExecuteBlock();
+		}
+	}
+}
