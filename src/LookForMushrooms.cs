@@ -111,7 +111,7 @@ public class LookForMushrooms : MonoBehaviour
 						inventoryScript.Boletes++;
 
 						DisplayMushroomCount counter = FindObjectOfType<DisplayMushroomCount>();
-						counter.TypeOfMushroom = DisplayMushroomCount.WhichCounter.Bolete;
+						counter.TypeOfMushroom = (int)DisplayMushroomCount.WhichCounter.Bolete;
 						counter.UpdateCounter();
 					}
 					else
@@ -119,7 +119,7 @@ public class LookForMushrooms : MonoBehaviour
 						inventoryScript.Unknown++;
 
 						DisplayMushroomCount counter = FindObjectOfType<DisplayMushroomCount>();
-						counter.TypeOfMushroom = DisplayMushroomCount.WhichCounter.Unknown;
+						counter.TypeOfMushroom = (int)DisplayMushroomCount.WhichCounter.Unknown;
 						counter.UpdateCounter();
 					}
 
@@ -132,7 +132,7 @@ public class LookForMushrooms : MonoBehaviour
 					inventoryScript.Unknown++;
 
 					DisplayMushroomCount counter2 = FindObjectOfType<DisplayMushroomCount>();
-					counter2.TypeOfMushroom = DisplayMushroomCount.WhichCounter.Unknown;
+					counter2.TypeOfMushroom = (int)DisplayMushroomCount.WhichCounter.Unknown;
 					counter2.UpdateCounter();
 
 					break;

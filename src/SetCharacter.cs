@@ -16,15 +16,16 @@ public class SetCharacter : Command
 
     public override void OnEnter()
     {
-        // SetCharacter index 1 targets the child and 0 targets the grandma.
+        // Child true targets the child and false targets the grandma.
         if (Character == WhichCharacter.Child)
         {
-            SayDialog.GetSayDialog().GetComponent<UI_FollowTarget>().SetCharacter(1);
+            SayDialog.GetSayDialog().GetComponent<AlignTextBubbles>().Child = true;
         }
         else
         {
-            SayDialog.GetSayDialog().GetComponent<UI_FollowTarget>().SetCharacter(0);
+            SayDialog.GetSayDialog().GetComponent<AlignTextBubbles>().Child = false;
         }
+        SayDialog.GetSayDialog().GetComponent<AlignTextBubbles>().SetCharacter();
 
         Continue();
     }
