@@ -59,8 +59,11 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
+        // Play position and start times in double seconds; Eps lets a pass end and a scheduled
+        // start that fall on the same instant happen in the same frame despite rounding.
+        const double Eps = 1e-4;
         bool playing;
-        double scheduledStart = -1;
+        double pos, scheduledStart = -1;
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
@@ -68,7 +71,7 @@ namespace UnityEngine
         public float spatialBlend { get; set; }
         public float dopplerLevel { get; set; } = 1f;
         public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
-        public float time { get; set; }
+        public float time { get => (float)pos; set => pos = value; }
 
         // True from Play or PlayScheduled until Stop or the end of a non-looping clip.
         public bool isPlaying => playing;
@@ -77,7 +80,7 @@ namespace UnityEngine
         {
             if (playing)
             {
-                time = 0f;
+                pos = 0;
             }
             playing = clip != null;
             scheduledStart = -1;
@@ -93,7 +96,7 @@ namespace UnityEngine
         {
             playing = false;
             scheduledStart = -1;
-            time = 0f;
+            pos = 0;
         }
 
         // Plays out the stretch from AudioSettings.dspTime to dspTime + unscaledDt.
@@ -108,22 +111,23 @@ namespace UnityEngine
                 }
                 if (source.scheduledStart >= 0)
                 {
-                    if (end < source.scheduledStart)
+                    if (end < source.scheduledStart - Eps)
                     {
                         continue;
                     }
-                    source.time = (float)(end - source.scheduledStart);
+                    source.pos = Math.Max(0, end - source.scheduledStart);
                     source.scheduledStart = -1;
                 }
                 else
                 {
-                    source.time += unscaledDt;
+                    source.pos += unscaledDt;
                 }
-                if (source.time >= source.clip.length)
+                double length = source.clip.length;
+                if (source.pos >= length - Eps)
                 {
                     if (source.loop)
                     {
-                        source.time %= source.clip.length;
+                        source.pos = Math.Max(0, source.pos - length) % length;
                     }
                     else
                     {
@@ -142,7 +146,7 @@ namespace UnityEngine
                 return;
             }
             int n = samples.Length, m = n * 2, frames = clip.samples;
-            int start = (int)(time * clip.frequency) - n;
+            int start = (int)(pos * clip.frequency) - n;
             var x = new double[m];
             bool silent = true;
             for (int i = 0; i < m; i++)

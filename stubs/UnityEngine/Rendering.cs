@@ -139,13 +139,9 @@ namespace UnityEngine
             pixels = new Color[width * height];
         }
 
-        int Index(int x, int y) => Wrap(y, height) * width + Wrap(x, width);
+        public void SetPixel(int x, int y, Color color) => pixels[y * width + x] = color;
 
-        int Wrap(int i, int n) => wrapMode == TextureWrapMode.Clamp ? Mathf.Clamp(i, 0, n - 1) : (i % n + n) % n;
-
-        public void SetPixel(int x, int y, Color color) => pixels[Index(x, y)] = color;
-
-        public Color GetPixel(int x, int y) => pixels[Index(x, y)];
+        public Color GetPixel(int x, int y) => pixels[y * width + x];
 
         public void Apply() => updateCount++;
     }

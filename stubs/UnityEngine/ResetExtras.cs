@@ -1,10 +1,13 @@
-// A stand-in for the Unity engine: resets the static state of other areas (filled in by the lead).
+// A stand-in for the Unity engine: resets the static state of the other areas for EngineLoop.Reset.
 namespace UnityEngine
 {
     internal static class EngineResetExtras
     {
         internal static void Run()
         {
+            EventSystems.EventSystem.EngineReset();
+            RenderSettings.EngineReset();
+            Random.EngineReset();
         }
     }
 }
