@@ -52,12 +52,12 @@ namespace Fungus
 
         IEnumerator DoFade(float from, float to, float duration, Action onComplete)
         {
-            float t = 0f;
+            double t = 0;
             while (t < duration)
             {
                 yield return null;
                 t += Time.deltaTime;
-                fadeAlpha = Mathf.Lerp(from, to, t / duration);
+                fadeAlpha = Mathf.Lerp(from, to, (float)(t / duration));
             }
             fadeAlpha = to;
             if (onComplete != null)
