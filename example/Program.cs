@@ -215,6 +215,19 @@ public static class Program
                 shown["text " + text.gameObject.name] = text.text;
             }
         }
+        foreach (var slider in UnityEngine.Object.FindObjectsOfType<Slider>())
+        {
+            shown["slider " + slider.gameObject.name] = slider.value.ToString("0.00", CultureInfo.InvariantCulture);
+        }
+        foreach (var toggle in UnityEngine.Object.FindObjectsOfType<Toggle>())
+        {
+            shown["toggle " + toggle.gameObject.name] = toggle.isOn ? "on" : "off";
+        }
+        foreach (var dropdown in UnityEngine.Object.FindObjectsOfType<Dropdown>())
+        {
+            shown["dropdown " + dropdown.gameObject.name] = dropdown.options.Count > 0 ? dropdown.options[dropdown.value].text : "";
+        }
+        shown["screen"] = Screen.width + " x " + Screen.height + (Screen.fullScreen ? ", full screen" : ", windowed");
         foreach (var canvas in UnityEngine.Object.FindObjectsOfType<Canvas>())
         {
             shown["menu " + canvas.gameObject.name] = canvas.enabled ? "shown" : "hidden";
