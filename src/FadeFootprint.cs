@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Fades the sprite toward clear and destroys the parent object once alpha reaches zero.
+/// Fades the sprite toward clear and destroys the parent object once alpha is below 0.01.
 /// </summary>
 public class FadeFootprint : MonoBehaviour
 {
@@ -11,14 +11,12 @@ public class FadeFootprint : MonoBehaviour
 	
 	void FixedUpdate ()
 	{
-        if (sprite.color.a <= 0f)
+        if (sprite.color.a < 0.01f)
         {
             Destroy(transform.parent.gameObject);
         }
         else
         {
-            // Lerp by a small fraction each step only approaches zero and never quite reaches it,
-            // so the destroy branch may never be hit.
             sprite.color = Color.Lerp(sprite.color, Color.clear, Time.deltaTime / FadeTime);
         }
 	}

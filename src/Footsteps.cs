@@ -75,7 +75,7 @@ public class Footsteps : MonoBehaviour
         {
             SpriteRenderer foot = footstep.GetComponentInChildren<SpriteRenderer>();
 
-            if (foot.color.a <= 0f)
+            if (foot.color.a < 0.01f)
             {
                 Destroy(footstep);
                 ObjectsToDelete.Remove(footstep);
@@ -130,9 +130,8 @@ public class Footsteps : MonoBehaviour
 
 			NewFootstep.transform.parent = FootstepMgr.transform;
 
-			// With the check being greater-than, up to MaxFootsteps + 1 prints are kept before the
-			// oldest is handed to the fade list.
-			if (SpawnedSteps.Count > MaxFootsteps)
+			// The oldest print is handed to the fade list, so MaxFootsteps prints are kept.
+			if (SpawnedSteps.Count >= MaxFootsteps)
 			{
 				ObjectsToDelete.Add(SpawnedSteps.Dequeue());
 			}
@@ -178,7 +177,7 @@ public class Footsteps : MonoBehaviour
 
 			NewFootstep.transform.parent = FootstepMgr.transform;
 
-			if (SpawnedSteps.Count > MaxFootsteps)
+			if (SpawnedSteps.Count >= MaxFootsteps)
 			{
 				ObjectsToDelete.Add(SpawnedSteps.Dequeue());
 			}
