@@ -21,12 +21,12 @@ namespace Fungus
 		
 		
 		/// <summary>
-		/// These handlers ignore triggerType: each one runs the block whenever the player's root
-		/// object enters, exits or stays.
+		/// Each handler runs the block only for its own trigger type, when the player's root object
+		/// enters, exits or stays.
 		/// </summary>
 		protected virtual void OnTriggerEnter(Collider col)
 		{
-			if (col.transform.root.tag == "Player")
+			if (col.transform.root.tag == "Player" && triggerType == TriggerType.TriggerEnter)
 			{
 				Invoke("DoEvent", 0f);
 			}
@@ -35,7 +35,7 @@ namespace Fungus
 		
 		protected virtual void OnTriggerExit(Collider col)
 		{
-			if (col.transform.root.tag == "Player" )
+			if (col.transform.root.tag == "Player" && triggerType == TriggerType.TriggerExit)
 			{
 				Invoke("DoEvent", 0f);
 			}
@@ -47,7 +47,7 @@ namespace Fungus
 		/// </summary>
 		protected virtual void OnTriggerStay(Collider col)
 		{
-			if (col.transform.root.tag == "Player")
+			if (col.transform.root.tag == "Player" && triggerType == TriggerType.TriggerStay)
 			{
 				Invoke("DoEvent", 0f);
 			}
