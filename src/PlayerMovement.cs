@@ -236,8 +236,7 @@ public class PlayerMovement : MonoBehaviour
                     else
                     {
                         // In WalkAndTalk the child moves at normal pace only while getting closer
-                        // to the grandmother or her destination, otherwise slowly. These Old
-                        // values are updated only in the direct-control branch.
+                        // to the grandmother or her destination, otherwise slowly.
                         if (OldDistance > Vector3.Distance(transform.position, grandma.transform.position) || OldDistanceFromTarget > Vector3.Distance(transform.position, grandma.GetComponent<NavMeshAgent>().destination))
                         {
                             MovementSpeed = 0.5f;
@@ -246,6 +245,8 @@ public class PlayerMovement : MonoBehaviour
                         {
                             MovementSpeed = 0.165f;
                         }
+                        OldDistance = Vector3.Distance(transform.position, grandma.transform.position);
+                        OldDistanceFromTarget = Vector3.Distance(transform.position, grandma.GetComponent<NavMeshAgent>().destination);
 
                     }
 
