@@ -134,6 +134,27 @@ public static class Scenes
         return go.AddComponent<EventSystem>();
     }
 
+    /// <summary>The settings and key-binding UI that both menus hold, wired to their methods by
+    /// name as the scenes' persistent UI events are.</summary>
+    static void OptionsUi(MonoBehaviour options, GameObject menu)
+    {
+        void Field(string name, object value) => options.GetType().GetField(name).SetValue(options, value);
+        UnityEngine.Events.UnityAction Method(string name) =>
+            (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), options, name);
+        Field("MusicVolume", NewSlider("MusicVolume", menu, 1f, Method("Set_MusicVolume")));
+        Field("SfxVolume", NewSlider("SfxVolume", menu, 1f, Method("Set_SfxVolume")));
+        Field("CameraRotationSpeed", NewSlider("CameraRotationSpeed", menu, 2f, Method("Set_CameraRotation")));
+        Field("InvertCam", NewToggle("InvertCam", menu, Method("InvertCamera")));
+        Field("PointAndClick", NewToggle("PointAndClick", menu, Method("Set_PointAndClick")));
+        foreach (var key in new[] { "Left", "Right", "Up", "Down", "Interact", "Run" })
+        {
+            Field(key, Ui<Text>(key + "Key", menu));
+            NewButton("Assign" + key, menu, Method(key == "Interact" || key == "Run" ? "Assign_" + key : "Assign_Move_" + key));
+        }
+        NewButton("ResetBindings", menu, Method("ResetBindings"));
+        Field("ListeningForBindingAnimator", Ui<Animator>("Listening", menu));
+    }
+
     static void MainMenu()
     {
         NewEventSystem();
@@ -150,28 +171,10 @@ public static class Scenes
         var back = NewButton("Back", menu, goToOptions.Options);
         goToOptions.FirstStartMenuBtn = start.gameObject;
         goToOptions.FirstOptionsBtn = back.gameObject;
-        options.MusicVolume = NewSlider("MusicVolume", menu, 1f, options.Set_MusicVolume);
-        options.SfxVolume = NewSlider("SfxVolume", menu, 1f, options.Set_SfxVolume);
-        options.CameraRotationSpeed = NewSlider("CameraRotationSpeed", menu, 2f, options.Set_CameraRotation);
-        options.InvertCam = NewToggle("InvertCam", menu, options.InvertCamera);
-        options.PointAndClick = NewToggle("PointAndClick", menu, options.Set_PointAndClick);
+        OptionsUi(options, menu);
         options.Fullscreen = NewToggle("Fullscreen", menu, options.Set_Fullscreen);
         options.Dropdown_Resolutions = Ui<Dropdown>("Resolutions", menu);
         options.Dropdown_Resolutions.onValueChanged.AddListener(v => options.Set_Resolution());
-        options.Left = Ui<Text>("LeftKey", menu);
-        options.Right = Ui<Text>("RightKey", menu);
-        options.Up = Ui<Text>("UpKey", menu);
-        options.Down = Ui<Text>("DownKey", menu);
-        options.Interact = Ui<Text>("InteractKey", menu);
-        options.Run = Ui<Text>("RunKey", menu);
-        NewButton("AssignLeft", menu, options.Assign_Move_Left);
-        NewButton("AssignRight", menu, options.Assign_Move_Right);
-        NewButton("AssignUp", menu, options.Assign_Move_Up);
-        NewButton("AssignDown", menu, options.Assign_Move_Down);
-        NewButton("AssignInteract", menu, options.Assign_Interact);
-        NewButton("AssignRun", menu, options.Assign_Run);
-        NewButton("ResetBindings", menu, options.ResetBindings);
-        options.ListeningForBindingAnimator = Ui<Animator>("Listening", menu);
         Finish();
     }
 
@@ -248,25 +251,7 @@ public static class Scenes
         options.Mixer = mixer;
         options.FirstOptionsBtn = NewButton("Resume", pause, options.Options).gameObject;
         NewButton("BackToMenu", pause, options.BackToMenu);
-        options.MusicVolume = NewSlider("MusicVolume", pause, 1f, options.Set_MusicVolume);
-        options.SfxVolume = NewSlider("SfxVolume", pause, 1f, options.Set_SfxVolume);
-        options.CameraRotationSpeed = NewSlider("CameraRotationSpeed", pause, 2f, options.Set_CameraRotation);
-        options.InvertCam = NewToggle("InvertCam", pause, options.InvertCamera);
-        options.PointAndClick = NewToggle("PointAndClick", pause, options.Set_PointAndClick);
-        options.Left = Ui<Text>("LeftKey", pause);
-        options.Right = Ui<Text>("RightKey", pause);
-        options.Up = Ui<Text>("UpKey", pause);
-        options.Down = Ui<Text>("DownKey", pause);
-        options.Interact = Ui<Text>("InteractKey", pause);
-        options.Run = Ui<Text>("RunKey", pause);
-        NewButton("AssignLeft", pause, options.Assign_Move_Left);
-        NewButton("AssignRight", pause, options.Assign_Move_Right);
-        NewButton("AssignUp", pause, options.Assign_Move_Up);
-        NewButton("AssignDown", pause, options.Assign_Move_Down);
-        NewButton("AssignInteract", pause, options.Assign_Interact);
-        NewButton("AssignRun", pause, options.Assign_Run);
-        NewButton("ResetBindings", pause, options.ResetBindings);
-        options.ListeningForBindingAnimator = Ui<Animator>("Listening", pause);
+        OptionsUi(options, pause);
         var cursor = Make("Cursor", Vector3.zero, pause);
         cursor.AddComponent<Image>();
         cursor.AddComponent<CursorAnimation>().offset = new Vector2(-8, 8);

@@ -42,15 +42,6 @@ namespace UnityEngine
             return true;
         }
 
-        public bool GetData(float[] values, int offsetSamples)
-        {
-            for (int i = 0; i < values.Length; i++)
-            {
-                values[i] = data[(offsetSamples * channels + i) % data.Length];
-            }
-            return true;
-        }
-
         internal float Sample(int frame, int channel)
         {
             return data[frame * channels + Math.Min(channel, channels - 1)];
