@@ -23,12 +23,19 @@ public static class Program
             Console.WriteLine(item.Key + ": " + item.Value);
         }
         string line;
-        while ((line = Console.ReadLine()) != null && !EngineLoop.QuitRequested)
+        var ended = false;
+        while (!EngineLoop.QuitRequested && !ended)
         {
-            line = line.Trim();
+            line = Console.ReadLine()?.Trim();
             if (line == "quit")
             {
                 break;
+            }
+            if (line == null)
+            {
+                // At the end of the input a second more passes, so what the last line started shows.
+                ended = true;
+                line = "wait 60";
             }
             if (line.Length == 0 || line.StartsWith("#"))
             {
