@@ -264,11 +264,9 @@ namespace UnityEngine
             return default;
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
-            if (!EngineLoop.Message(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+            if (!EngineLoop.Message(this, methodName, null) && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
@@ -303,8 +301,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
+        public void SendMessage(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, options);
     }
 
     public class Behaviour : Component
@@ -366,50 +363,34 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        readonly IEnumerator routine;
         int wakeFrame;
         double wakeTime;
-        Coroutine waitFor;
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            stack.Push(routine);
+            this.routine = routine;
         }
 
-        internal bool Due => Time.frameCount >= wakeFrame && EngineLoop.now >= wakeTime && (waitFor == null || waitFor.done);
+        internal bool Due => Time.frameCount >= wakeFrame && EngineLoop.now >= wakeTime;
 
-        // Runs to the next yield: null waits a frame, WaitForSeconds scaled time, a nested routine runs inside.
+        // Runs to the next yield: null waits a frame, WaitForSeconds waits scaled time.
         internal void Run()
         {
-            while (stack.Count > 0 && !done)
+            try
             {
-                IEnumerator top = stack.Peek();
-                bool more;
-                try
+                if (routine.MoveNext())
                 {
-                    more = top.MoveNext();
+                    wakeFrame = Time.frameCount + 1;
+                    wakeTime = routine.Current is WaitForSeconds w ? EngineLoop.now + w.seconds : 0;
+                    return;
                 }
-                catch (Exception e)
-                {
-                    Debug.LogError(e);
-                    break;
-                }
-                if (!more)
-                {
-                    stack.Pop();
-                    continue;
-                }
-                if (top.Current is IEnumerator nested)
-                {
-                    stack.Push(nested);
-                    continue;
-                }
-                wakeFrame = Time.frameCount + 1;
-                wakeTime = top.Current is WaitForSeconds w ? EngineLoop.now + w.seconds : 0;
-                waitFor = top.Current as Coroutine;
-                return;
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
             }
             Stop();
         }
