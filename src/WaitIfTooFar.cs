@@ -34,15 +34,14 @@ public class WaitIfTooFar : MonoBehaviour
             {
                 Child.IsBusy = Grandmother.isBusy = true;
 				Child.transform.LookAt(Grandmother.transform.position);
-                // Set once and never cleared, so the freeze and turn happen at most once for this
-                // component.
                 StartLookingAtEachOther = true;
             }
-		}else if (!flowchart.HasExecutingBlocks(blocks))
+		}else if (StartLookingAtEachOther && !flowchart.HasExecutingBlocks(blocks))
 		{
-			// Runs every frame while the blocks are idle, so it also clears IsBusy that other
-			// scripts set.
+			// Frees only the two this component froze, so a later run of the blocks can freeze
+			// them again.
 			Child.IsBusy = Grandmother.isBusy = false;
+			StartLookingAtEachOther = false;
 			
 		}
     }

@@ -42,7 +42,11 @@ public class DialogueTests
         Play.Input("E 1", "wait 70");
         Assert.Equal("", Shown("UnknownCount"));
         Assert.NotNull(GameObject.Find("BoleteSpot"));
-        Forage();
+        // The search holds the child for its second while the DialogueZone's chart is idle.
+        var at = Child.transform.position;
+        Play.Input("E 1", "W 30");
+        Assert.True(Child.IsBusy && Vector3.Distance(at, Child.transform.position) < 0.01f);
+        Play.Input("wait 40");
         Assert.False(Child.GetComponent<Animator>().GetBool("Found"));
         Assert.Equal((0, 1, "1", 1), (Items.Boletes, Items.Unknown, Shown("UnknownCount"), PlayerPrefs.GetInt("UnknownCount")));
         Assert.Null(GameObject.Find("BoleteSpot"));
@@ -120,9 +124,21 @@ public class DialogueTests
         Play.Input("E 1");
         Assert.False(Runs("DialogueZone", "Conversation") || phone.isPlaying || Child.IsBusy || Oma.isBusy);
         Assert.True(Child.WalkAndTalk && Oma.WalkAndTalk);
+        Play.Input("wait 1");
         Child.IsBusy = Oma.isBusy = true;
         Play.Input("wait 1");
-        Assert.False(Child.IsBusy || Oma.isBusy);
+        Assert.True(Child.IsBusy && Oma.isBusy);
+        // A second conversation with the pair apart freezes them again.
+        Child.IsBusy = Oma.isBusy = false;
+        Place(new Vector3(0, 0, 10), new Vector3(1, 0, 10));
+        Play.Input("wait 2");
+        Place(new Vector3(0, 0, 20), new Vector3(1, 0, 20));
+        Play.Input("wait 60");
+        Oma.transform.position = Child.transform.position + new Vector3(-4, 0, 0);
+        Play.Input("wait 1");
+        Assert.True(Child.IsBusy && Oma.isBusy && Vector3.Distance(Child.transform.forward, -Vector3.right) < 0.01f);
+        Play.Input("E 1", "wait 1");
+        Assert.False(Runs("DialogueZone", "Conversation") || Child.IsBusy || Oma.isBusy);
     }
 
     [Fact]

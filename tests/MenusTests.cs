@@ -114,7 +114,7 @@ public class MenusTests
         Play.Input("wait 1");
         Assert.Equal((0f, "Resume"), (Time.timeScale, Sel.name));
         Play.Input("set PointAndClick on", "W 30");
-        Assert.True(Flag("PauseMenu", "Options") && canvas.enabled);
+        Assert.True(Flag("PauseMenu", "Options") && canvas.enabled && player.IsBusy);
         Assert.True(Play.Get<CameraDirector>().GamePaused && Play.Get<SimpleMouseRotator>().GamePaused);
         Assert.Equal(Vector3.zero, player.transform.position);
         Play.Input("Escape 1");
