@@ -69,6 +69,9 @@ public class Footsteps : MonoBehaviour
 			Cooldown -= Time.deltaTime;
 		}
 
+        // A kept print can fade out by itself before it gets here; those are dropped.
+        ObjectsToDelete.RemoveAll(footstep => footstep == null);
+
         // Works over a copy so that removing entries inside the loop does not break the
         // enumeration.
         foreach (var footstep in ObjectsToDelete.ToArray())

@@ -84,6 +84,9 @@ public class SoundTests
         Assert.Equal(10, Prints().Length);
         Play.Input("wait 600");
         Assert.Empty(Prints());
+        // The kept prints faded out by themselves; walking on hands them over all the same.
+        Play.Input("S 300", "wait 900");
+        Assert.Equal(10, Prints().Length);
     }
 
     [Fact]
