@@ -65,6 +65,8 @@ public class SoundTests
         Assert.Equal("ForestTheme", Ch("Channel_0").clip.name);
         Play.Input("load 1");
         Assert.True(music && Play.Get<SoundManager>() == music && Object.FindObjectsOfType<SoundManager>().Length == 1);
+        Play.Input("load 0");
+        Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), a => a.isPlaying);
     }
 
     [Fact]

@@ -42,6 +42,21 @@ namespace UnityEngine
             activeScene = new Scene(scenes[buildIndex].name, buildIndex);
             scenes[buildIndex].build();
             SceneManager.Changed(old, activeScene);
+            // What the new scene's Awake destroyed is gone before its first Start, as in Unity.
+            DestroyDue();
+        }
+
+        static void DestroyDue()
+        {
+            for (int i = 0; i < doomed.Count; i++)
+            {
+                if (doomed[i].due <= now)
+                {
+                    Object o = doomed[i].obj;
+                    doomed.RemoveAt(i--);
+                    DestroyNow(o);
+                }
+            }
         }
 
         public static void Step(float dt)
@@ -121,15 +136,7 @@ namespace UnityEngine
             GUI.DrawnLabels.Clear();
             Broadcast("OnGUI");
 
-            for (int i = 0; i < doomed.Count; i++)
-            {
-                if (doomed[i].due <= now)
-                {
-                    Object o = doomed[i].obj;
-                    doomed.RemoveAt(i--);
-                    DestroyNow(o);
-                }
-            }
+            DestroyDue();
             if (pendingScene is int index)
             {
                 pendingScene = null;
