@@ -105,8 +105,9 @@ public static class Program
                 Frames(1);
                 break;
             case "click":
+                // A click that loads a scene shows it after its Start, as "load" does.
                 Find<Button>(words[1]).Press();
-                Frames(1);
+                Frames(2);
                 break;
             case "set":
                 Set(words[1], words[2]);
@@ -241,7 +242,7 @@ public static class Program
         }
         foreach (var anim in UnityEngine.Object.FindObjectsOfType<Animator>())
         {
-            foreach (var flag in new[] { "Options", "Listen", "Paused", "FadeOut" })
+            foreach (var flag in new[] { "Options", "Listen", "Paused", "FadeOut", "Open" })
             {
                 if (anim.GetBool(flag))
                 {
@@ -265,6 +266,10 @@ public static class Program
             {
                 shown["sound " + source.gameObject.name] = source.clip.name;
             }
+        }
+        if (GameObject.Find("Trailer") != null)
+        {
+            shown["Trailer"] = "shown";
         }
         var prints = UnityEngine.Object.FindObjectsOfType<FadeFootprint>().Length;
         if (prints > 0)

@@ -363,13 +363,13 @@ public static class Scenes
         scroller.material = water;
         scroller.Direction = new Vector2(0.1f, 0.05f);
         Make("Trees", Vector3.zero).AddComponent<VertexDeformFramerate>().FauxFixeMaterial = new Material(Shader.Find("Leaves"));
-        var gate = Make("Gate", new Vector3(0, 0, 28));
+        var gate = Make("Gate", new Vector3(0, 1.1f, 28));
         Zone(gate, new Vector3(4, 2, 1));
         var gateAnimation = gate.AddComponent<TriggerAnimation>();
         gateAnimation.animator = gate.AddComponent<Animator>();
         gateAnimation.BoolName = "Open";
         var trailer = Make("Trailer", new Vector3(0, 0, 34));
-        var trailerZone = Make("TrailerZone", new Vector3(0, 0, 32));
+        var trailerZone = Make("TrailerZone", new Vector3(0, 1.1f, 32));
         Zone(trailerZone, new Vector3(4, 2, 1));
         trailerZone.AddComponent<TrailerAppear>().obj = trailer;
         var preview = Make("Preview", Vector3.zero);

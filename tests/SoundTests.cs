@@ -178,6 +178,7 @@ public class SoundTests
         Play.Scene(1);
         Play.Get<PlayerMovement>().transform.position = new Vector3(0, 0, 26);
         var gate = GameObject.Find("Gate").GetComponent<Animator>();
+        Assert.False(gate.GetBool("Open") || GameObject.Find("Trailer"));
         Play.Input("W 60");
         Assert.True(gate.GetBool("Open"));
         Play.Input("W 120");
