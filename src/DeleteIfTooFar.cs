@@ -32,11 +32,13 @@ public class DeleteIfTooFar : MonoBehaviour
         // Plain distance in world units, unlike the squared range in CameraDirector.
         if ((flowchart.HasExecutingBlocks(blocks)) && (Vector3.Distance(Child.transform.position, Grandmother.transform.position) > MaxDistance))
         {
-                // Only the flowchart's selected block is stopped.
-                flowchart.selectedBlock.Stop();
+                // Every block of this flowchart is stopped, so the running conversation ends.
+                foreach (Block block in blocks)
+                {
+                    block.Stop();
+                }
                 
-                // When deletion is off, the check repeats each frame while the blocks still run
-                // and the pair stay apart.
+                // When deletion is off, the flowchart stays and its blocks can run again.
                 if (ActuallyDeleteThis)
                 {
                     Destroy(this.gameObject);

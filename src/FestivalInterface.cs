@@ -79,7 +79,8 @@ public class FestivalInterface : MonoBehaviour
 
             if (Paused)
             {
-                if (j > 3 || k > 10)
+                // A fade already under way is left to finish.
+                if ((j > 3 || k > 10) && !CameraController.GetInstance().waiting)
                 {
                     CameraController cameraController = CameraController.GetInstance();
                     cameraController.waiting = true;

@@ -60,8 +60,7 @@ public class Grandma : MonoBehaviour
 	private const string movementSpeed = "MovementSpeed";
 
 	/// <summary>
-	/// Overwritten in Start with that frame's deltaTime and then kept fixed, so every Lerp factor
-	/// built from it stays constant whatever the frame rate.
+	/// Set from each frame's deltaTime, so every Lerp factor built from it follows the frame rate.
 	/// </summary>
 	private float delta = 0.1f;
 
@@ -140,6 +139,7 @@ public class Grandma : MonoBehaviour
 
 	void Update ()
     {
+        delta = Time.deltaTime;
         if (!Done)
         {
             if (!isBusy)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using UnityEngine.SceneManagement;
 
 
 [Fungus.CommandInfo("Custom", 
@@ -29,6 +30,8 @@ public class QueueMusic : Fungus.Command
         {
             // This is only ever set to false here, never back to true.
             manager.DonotDestroyOnLoad = false;
+            // Moving it back into the loaded scene undoes a DontDestroyOnLoad already made.
+            SceneManager.MoveGameObjectToScene(manager.gameObject, SceneManager.GetActiveScene());
         }
 
 		Continue();

@@ -32,6 +32,12 @@ public class ReflectionCamera : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        // The camera's texture is released with it, so reloading the scene does not pile textures up.
+        cam.targetTexture.Release();
+    }
+
 	void OnPreRender()
 	{
 		// Fog settings are global, so the scene values are saved here and restored in

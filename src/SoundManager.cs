@@ -56,7 +56,7 @@ public class SoundManager : MonoBehaviour
                 // With looping off, the old source plays out its current pass and stops, and
                 // Update then destroys it.
                 OldAudio.loop = false;
-                if (Channel > 0)
+                if (Channel > 0 && GameObject.Find("Channel_0") != null)
                 {
                     AudioSource audio0 = GameObject.Find("Channel_0").GetComponent<AudioSource>();
                     // Starts at channel 0's loop point. For example, an 8 s clip at 5 s starts 3 s

@@ -189,8 +189,13 @@ public class DialogueTests
         Play.Get<LetterTrigger>().triggerType = LetterTrigger.TriggerType.TriggerExit;
         Child.transform.position = new Vector3(-4, 0, 3);
         Play.Input("wait 2");
-        var read = Play.Get<Flowchart>("LetterZone").selectedBlock;
-        Assert.True(read.IsExecuting());
+        // Leaving again while Read runs starts Open once more, which leaves Read running.
+        Child.transform.position = new Vector3(-4, 0, 6);
+        Play.Input("wait 2");
+        Child.transform.position = new Vector3(-4, 0, 3);
+        Play.Input("wait 2");
+        var read = Play.Get<Flowchart>("LetterZone").GetCurrentBlocks().Single(b => b.BlockName == "Read");
+        Assert.True(read.IsExecuting() && Play.Get<Flowchart>("LetterZone").selectedBlock != read);
         Oma.transform.position = new Vector3(5, 0, 3);
         Play.Input("wait 2");
         Assert.False(read.IsExecuting());

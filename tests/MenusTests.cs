@@ -209,6 +209,10 @@ public class MenusTests
         Assert.True(Flag("Kiosk", "Paused"));
         Play.Input("wait 600");
         Assert.Equal("Forest", Scene);
+        // One fade runs to black; no new one starts each frame.
+        var fade = CameraController.GetInstance().screenFadeTexture;
+        Play.Input("wait 1");
+        Assert.Same(fade, CameraController.GetInstance().screenFadeTexture);
         Play.Input("wait 100");
         Assert.Equal("MainMenu", Scene);
     }

@@ -56,6 +56,10 @@ public class SoundTests
     public void S1_QueueMusicMakesAManagerThatCanStayBehind()
     {
         Play.Scene(2);
+        // A channel above 0 queued twice with no channel 0 waits for its own old pass.
+        Queue(Scenes.Tone("Birds", 2f, 500f), 1);
+        Queue(Scenes.Tone("Wind", 2f, 600f), 1);
+        Assert.True(Ch("Channel_1_OLD").isPlaying && Ch("Channel_1").clip.name == "Wind");
         Queue(Scenes.Tone("Credits", 2f, 200f), 0, true);
         Play.Input("wait 10");
         Assert.True(Ch("Channel_0").isPlaying && GameObject.Find("SoundManager"));
@@ -65,6 +69,10 @@ public class SoundTests
         Assert.Equal("ForestTheme", Ch("Channel_0").clip.name);
         Play.Input("load 1");
         Assert.True(music && Play.Get<SoundManager>() == music && Object.FindObjectsOfType<SoundManager>().Length == 1);
+        // Turning it off after the manager has been kept still leaves it behind.
+        Queue(Scenes.Tone("Credits", 2f, 200f), 0, true);
+        Play.Input("load 2");
+        Assert.Empty(Object.FindObjectsOfType<SoundManager>());
         Play.Input("load 0");
         Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), a => a.isPlaying);
     }

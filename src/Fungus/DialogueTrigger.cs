@@ -98,6 +98,7 @@ namespace Fungus
             {
                 if (col.transform.root.tag == "Player" && triggerType == TriggerType.TriggerStay && !EventDone)
                 {
+                    EventDone = true;
                     Invoke("DoEvent", 0f);
                 }
             }
@@ -110,6 +111,7 @@ namespace Fungus
                 {
                     if (Vector3.Distance(Child.transform.position, grandma.transform.position) <= MinDistance)
                     {
+                        EventDone = true;
                         Invoke("DoEvent", 0f);
                     }
                     else

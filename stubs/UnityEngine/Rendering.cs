@@ -160,6 +160,8 @@ namespace UnityEngine
         public bool Create() => created = true;
 
         public bool IsCreated() => created;
+
+        public void Release() => created = false;
     }
 
     public class Renderer : Component

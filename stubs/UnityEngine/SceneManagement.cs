@@ -24,6 +24,9 @@ namespace UnityEngine.SceneManagement
         // Loads at the end of the frame.
         public static void LoadScene(int sceneBuildIndex) => EngineLoop.pendingScene = sceneBuildIndex;
 
+        // Only the active scene is loaded here, so moving a root object into it undoes DontDestroyOnLoad.
+        public static void MoveGameObjectToScene(GameObject go, Scene scene) => go.keep = false;
+
         internal static void Changed(Scene oldScene, Scene newScene) => activeSceneChanged?.Invoke(oldScene, newScene);
         internal static void ClearHandlers() => activeSceneChanged = null;
     }
