@@ -11,8 +11,8 @@ public class ShowMushroomCounter : Fungus.Command
 	{
 		DisplayMushroomCount UI = FindObjectOfType<DisplayMushroomCount>();
 
-		// Type 0 is also what AddToCounter uses after it increments the bolete count.
-		UI.TypeOfMushroom = 0;
+		// The bolete counter is also what AddToCounter shows after it increments the bolete count.
+		UI.TypeOfMushroom = (int)DisplayMushroomCount.WhichCounter.Bolete;
 		UI.UpdateCounter(false);
 		
 		Continue();

@@ -22,7 +22,7 @@ public class UnknownMushroomHandler : Command
         FindObjectOfType<AnalyzeMushrooms>().FoundMushroomChart.SetIntegerVariable("AmountOfMushroomsToCheck", FindObjectOfType<FoundItems>().Unknown);
         DisplayMushroomCount UI = FindObjectOfType<DisplayMushroomCount>();
         
-        UI.TypeOfMushroom = 1;
+        UI.TypeOfMushroom = (int)DisplayMushroomCount.WhichCounter.Unknown;
         UI.UpdateCounter(true);
         
         PlayerPrefs.SetInt("UnknownCount", PlayerPrefs.GetInt("UnknownCount") - 1);
@@ -55,7 +55,7 @@ public class UnknownMushroomHandler : Command
             PlayerPrefs.SetInt("BoleteCount", PlayerPrefs.GetInt("BoleteCount") + 1);
 
             DisplayMushroomCount UI = FindObjectOfType<DisplayMushroomCount>();
-            UI.TypeOfMushroom = 0;
+            UI.TypeOfMushroom = (int)DisplayMushroomCount.WhichCounter.Bolete;
             UI.UpdateCounter(false);
 
             MushroomCounted = true;
