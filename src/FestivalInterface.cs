@@ -10,10 +10,7 @@ public class FestivalInterface : MonoBehaviour
 {
     public int SecondsBeforePaused;
 
-    /// <summary>
-    /// i is idle time, k is time since pausing, and j is how long Pause has been held.
-    /// </summary>
-    float i = 0, j = 0, k = 0;
+    float idleTime = 0, pauseHeldTime = 0, pausedTime = 0;
 
     bool Paused;
     Animator anim;
@@ -24,7 +21,7 @@ public class FestivalInterface : MonoBehaviour
     void OnEnable()
     {
         Paused = false;
-        i = j = k = 0;
+        idleTime = pauseHeldTime = pausedTime = 0;
         // Scenes 0 and 11 are skipped here, and Update destroys this object in them.
         if (SceneManager.GetActiveScene().buildIndex != 0 && SceneManager.GetActiveScene().buildIndex != 11)
         {
@@ -38,7 +35,7 @@ public class FestivalInterface : MonoBehaviour
     void OnDisable()
     {
         Paused = false;
-        i = j = k = 0;
+        idleTime = pauseHeldTime = pausedTime = 0;
     }
 
     void Update()
@@ -56,31 +53,31 @@ public class FestivalInterface : MonoBehaviour
             // A busy grandma counts as activity and resets the idle count.
             if(grandma != null && grandma.isBusy)
             {
-                i = 0;
+                idleTime = 0;
             }
             if (Player != null)
             {
                 if (Player.IsBusy || Player.playerBindings.RotateCamera.HasChanged || Player.playerBindings.Move.HasChanged ||
                 Player.playerBindings.Run.HasChanged || Player.playerBindings.Interact.HasChanged)
                 {
-                    // Input clears the pause, but k is reset only when a new pause begins.
+                    // Input clears the pause, but pausedTime is reset only when a new pause begins.
                     Paused = false;
-                    i = 0;
+                    idleTime = 0;
                 }
             }
 
-            i += Time.deltaTime;
-            if (i >= SecondsBeforePaused && !Paused)
+            idleTime += Time.deltaTime;
+            if (idleTime >= SecondsBeforePaused && !Paused)
             {
                 Paused = true;
-                k = 0;
+                pausedTime = 0;
             }
             anim.SetBool(paused, Paused);
 
             if (Paused)
             {
                 // A fade already under way is left to finish.
-                if ((j > 3 || k > 10) && !CameraController.GetInstance().waiting)
+                if ((pauseHeldTime > 3 || pausedTime > 10) && !CameraController.GetInstance().waiting)
                 {
                     CameraController cameraController = CameraController.GetInstance();
                     cameraController.waiting = true;
@@ -97,15 +94,15 @@ public class FestivalInterface : MonoBehaviour
                         Destroy(gameObject);
                     });
                 }
-                k += Time.deltaTime;
+                pausedTime += Time.deltaTime;
                 if (Player.playerBindings.Pause.WasPressed)
                 {
                     // A new press restarts the hold count, so separate short presses never add up.
-                    j = 0;
+                    pauseHeldTime = 0;
                 }
                 if (Player.playerBindings.Pause.IsPressed)
                 {
-                    j += Time.deltaTime;
+                    pauseHeldTime += Time.deltaTime;
                 }
             }
         }
