@@ -129,7 +129,7 @@ public class Footsteps : MonoBehaviour
 
 			GameObject NewFootstep = Instantiate(Footstep,
 											new Vector3(LeftFoot.position.x, LeftFoot.position.y + FootprintOffset, LeftFoot.position.z),
-											Quaternion.LookRotation(hit.normal, LeftFoot.up)) as GameObject;
+											Quaternion.LookRotation(hit.normal, LeftFoot.up));
 
 			NewFootstep.transform.parent = FootstepMgr.transform;
 
@@ -176,7 +176,7 @@ public class Footsteps : MonoBehaviour
 
 			GameObject NewFootstep = Instantiate(Footstep,
 											new Vector3(RightFoot.position.x, RightFoot.position.y + FootprintOffset, RightFoot.position.z),
-											Quaternion.LookRotation(hit.normal, RightFoot.up)) as GameObject;
+											Quaternion.LookRotation(hit.normal, RightFoot.up));
 
 			NewFootstep.transform.parent = FootstepMgr.transform;
 

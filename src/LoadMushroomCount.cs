@@ -23,7 +23,6 @@ public class LoadMushroomCount : Fungus.Command
 			return;
 		}
 		
-		string keyValue = key;
 		Type variableType = variable.GetType();
 		// Types are matched exactly, so a subclass of one of these variable types is left
 		// unchanged.
@@ -33,7 +32,7 @@ public class LoadMushroomCount : Fungus.Command
 			if(booleanVariable != null)
             {
                 // A missing key reads as 0, so the flag is true only when 1 was stored.
-                booleanVariable.value = PlayerPrefs.GetInt(keyValue) == 1;
+                booleanVariable.value = PlayerPrefs.GetInt(key) == 1;
             }
 		}
 		else if (variableType == typeof(Fungus.IntegerVariable))
@@ -43,7 +42,7 @@ public class LoadMushroomCount : Fungus.Command
             {
                 // Missing keys yield 0, 0f or an empty string, so a fresh save starts the count at
                 // zero.
-                intVariable.value = PlayerPrefs.GetInt(keyValue);
+                intVariable.value = PlayerPrefs.GetInt(key);
             }
 		}
 		else if (variableType == typeof(Fungus.FloatVariable))
@@ -51,7 +50,7 @@ public class LoadMushroomCount : Fungus.Command
             Fungus.FloatVariable floatVariable = variable as Fungus.FloatVariable;
             if (floatVariable != null)
             {
-                floatVariable.value = PlayerPrefs.GetFloat(keyValue);
+                floatVariable.value = PlayerPrefs.GetFloat(key);
             }
 		}
 		else if (variableType == typeof(Fungus.StringVariable))
@@ -59,7 +58,7 @@ public class LoadMushroomCount : Fungus.Command
             Fungus.StringVariable stringVariable = variable as Fungus.StringVariable;
             if (stringVariable != null)
             {
-                stringVariable.value = PlayerPrefs.GetString(keyValue);
+                stringVariable.value = PlayerPrefs.GetString(key);
             }
 		}
 

@@ -194,10 +194,9 @@ public class PlayerMovement : MonoBehaviour
                         var distance = 0f;
                         if (plane.Raycast(ray, out distance))
                         {
-                            var Ttransform = ClickToMoveCircle.transform;
                             var Pos = ray.GetPoint(distance);
                             agent.destination = Pos;
-                            Ttransform.position = Pos;
+                            ClickToMoveCircle.transform.position = Pos;
                         }
                     }
                 }

@@ -20,9 +20,7 @@ public class PreviewScript : MonoBehaviour
     {
         if (!AnimationBool)
         {
-            Scene CurrentScene;
-            CurrentScene = SceneManager.GetActiveScene();
-            if (CurrentScene.name != SceneName)
+            if (SceneManager.GetActiveScene().name != SceneName)
             {
                 // Arms only once the animator parameter reads false, and takes the new scene name
                 // so this fires once per load.
