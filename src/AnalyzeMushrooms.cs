@@ -23,7 +23,7 @@ public class AnalyzeMushrooms : MonoBehaviour {
 
     private Fungus.Flowchart[] flowcharts;
 
-    FoundItems script;
+    FoundItems inventoryScript;
 
     public bool WaitToEnableDialog = false;
     public bool MushroomDialogTriggered = false;
@@ -37,7 +37,7 @@ public class AnalyzeMushrooms : MonoBehaviour {
     /// </summary>
     void Start()
     {
-        script = FindObjectOfType<FoundItems>();
+        inventoryScript = FindObjectOfType<FoundItems>();
         // OldBoletes starts at the saved count, so only boletes gained after loading count as new.
         OldBoletes = PlayerPrefs.GetInt("BoleteCount", 0);
 
@@ -68,7 +68,7 @@ public class AnalyzeMushrooms : MonoBehaviour {
         {
             // A conversation opens only when there are unknown mushrooms or the bolete count has
             // risen since the last check.
-            if (script.Unknown > 0 || script.Boletes > OldBoletes)
+            if (inventoryScript.Unknown > 0 || inventoryScript.Boletes > OldBoletes)
             {
                 // Set first so the dialog is started once per visit. It is reset when the found
                 // chart goes idle, or by LookAtEachOther.
@@ -118,7 +118,7 @@ public class AnalyzeMushrooms : MonoBehaviour {
     /// </summary>
     void CheckMushrooms()
     {
-        if (script.FirstMushroom)
+        if (inventoryScript.FirstMushroom)
         {
             if (FindObjectOfType<LieveOmaSteamThings>() != null && SteamManager.Initialized)
             {
@@ -126,21 +126,21 @@ public class AnalyzeMushrooms : MonoBehaviour {
             }
             FoundMushroomChart.SendFungusMessage("First time analyzing");
             FoundMushroomChart.SetIntegerVariable("AmountOfMushroomsToCheck", FindObjectOfType<FoundItems>().Unknown);
-                script.FirstMushroom = false;
+                inventoryScript.FirstMushroom = false;
         }
-        else if (script.Unknown > 0)
+        else if (inventoryScript.Unknown > 0)
         {
             FoundMushroomChart.SendFungusMessage("Has unknown mushrooms");
             FoundMushroomChart.SetIntegerVariable("AmountOfMushroomsToCheck",FindObjectOfType<FoundItems>().Unknown);       
         }
 
-        else if (script.Boletes > OldBoletes)
+        else if (inventoryScript.Boletes > OldBoletes)
         {
             FoundMushroomChart.SendFungusMessage("No unknowns");
         }
 
         // Storing the count stops the same boletes from starting the "No unknowns" dialog again.
-        OldBoletes = script.Boletes;
+        OldBoletes = inventoryScript.Boletes;
     }
 
 }

@@ -49,9 +49,9 @@ public class UnknownMushroomHandler : Command
         if (!MushroomCounted)
         {
             AnalyzeMushrooms analyzer = FindObjectOfType<AnalyzeMushrooms>();
-            FoundItems StateMachine = FindObjectOfType<FoundItems>();
+            FoundItems inventoryScript = FindObjectOfType<FoundItems>();
             //to prevent it from repeating the message.
-            analyzer.OldBoletes = StateMachine.Boletes = StateMachine.Boletes + 1;
+            analyzer.OldBoletes = inventoryScript.Boletes = inventoryScript.Boletes + 1;
             PlayerPrefs.SetInt("BoleteCount", PlayerPrefs.GetInt("BoleteCount") + 1);
 
             DisplayMushroomCount UI = FindObjectOfType<DisplayMushroomCount>();
