@@ -33,7 +33,7 @@ public class CameraDirector : MonoBehaviour
         MovementScript = Player.GetComponent<PlayerMovement>();
         // Squared once so the per-frame check can use sqrMagnitude without a square root, e.g. 15
         // becomes 225. This must run only once or the range grows again.
-        MaximumDistance *= MaximumDistance; //Unity check distances as when real, must sqrt, then us the update it bother, so it fast doing than that.  Therefor quandrant the distance to feed it straight in later
+        MaximumDistance *= MaximumDistance;
     }
 	
 	void Update()
