@@ -5,7 +5,7 @@ public class ReflectionCamera : MonoBehaviour
     public Material ReflectionMaterial;
     public Vector2 RenderTextureSize;
 
-	Vector2 density;
+	Vector2 fogDistances;
 	Camera cam;
 	bool fog;
 	Color fogColor;
@@ -44,7 +44,7 @@ public class ReflectionCamera : MonoBehaviour
 		// OnPostRender. Other cameras then render with normal fog.
 		fog = RenderSettings.fog;
 		fogColor = RenderSettings.fogColor;
-		density = new Vector2(RenderSettings.fogStartDistance, RenderSettings.fogEndDistance);
+		fogDistances = new Vector2(RenderSettings.fogStartDistance, RenderSettings.fogEndDistance);
 
 		RenderSettings.fog = true;
 		RenderSettings.fogStartDistance = NewDistances.x;
@@ -54,8 +54,8 @@ public class ReflectionCamera : MonoBehaviour
 
 	void OnPostRender()
 	{
-		RenderSettings.fogStartDistance = density.x;
-		RenderSettings.fogEndDistance = density.y;
+		RenderSettings.fogStartDistance = fogDistances.x;
+		RenderSettings.fogEndDistance = fogDistances.y;
 		RenderSettings.fogColor = fogColor;
 		RenderSettings.fog = fog;
 	}

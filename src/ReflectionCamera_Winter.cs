@@ -7,7 +7,7 @@ public class ReflectionCamera_Winter : MonoBehaviour
 
     public Vector2 RenderTextureSize;
 
-	Vector2 density;
+	Vector2 fogDistances;
 	Camera cam;
 	bool fog;
 	Color fogColor;
@@ -33,7 +33,7 @@ public class ReflectionCamera_Winter : MonoBehaviour
         // override.
         fog = RenderSettings.fog;
 		fogColor = RenderSettings.fogColor;
-		density = new Vector2(RenderSettings.fogStartDistance, RenderSettings.fogEndDistance);
+		fogDistances = new Vector2(RenderSettings.fogStartDistance, RenderSettings.fogEndDistance);
 
 		RenderSettings.fog = true;
 		RenderSettings.fogStartDistance = NewDistances.x;
@@ -43,8 +43,8 @@ public class ReflectionCamera_Winter : MonoBehaviour
 
 	void OnPostRender()
 	{
-		RenderSettings.fogStartDistance = density.x;
-		RenderSettings.fogEndDistance = density.y;
+		RenderSettings.fogStartDistance = fogDistances.x;
+		RenderSettings.fogEndDistance = fogDistances.y;
 		RenderSettings.fogColor = fogColor;
 		RenderSettings.fog = fog;
 	}
