@@ -20,7 +20,7 @@ public class CharactersTests
     static void Talk() => Play.Get<Flowchart>("DialogueZone").SendFungusMessage("TriggerImportantEvent");
 
     [Fact]
-    public void C1_WalkingByKeysAndGamepad()
+    public void WalkingByKeysAndGamepad()
     {
         Play.Scene(1);
         var p = Play.Get<PlayerMovement>();
@@ -47,7 +47,7 @@ public class CharactersTests
     }
 
     [Fact]
-    public void C1_RunningOffAndWalkAndTalkPaceByDistance()
+    public void RunningOffAndWalkAndTalkPaceByDistance()
     {
         Play.Scene(1);
         var p = Play.Get<PlayerMovement>();
@@ -68,7 +68,7 @@ public class CharactersTests
     }
 
     [Fact]
-    public void C2_PointAndClickWalksToTheMarkerAndRuns()
+    public void PointAndClickWalksToTheMarkerAndRuns()
     {
         Play.Scene(1);
         var p = Play.Get<PlayerMovement>();
@@ -85,7 +85,7 @@ public class CharactersTests
     }
 
     [Fact]
-    public void C2_WalkAndTalkClickSlowsWhenWalkingAway()
+    public void WalkAndTalkClickSlowsWhenWalkingAway()
     {
         Play.Scene(1);
         var p = Play.Get<PlayerMovement>();
@@ -97,7 +97,7 @@ public class CharactersTests
     }
 
     [Fact]
-    public void C3_GrandmotherWalksHerWaypointsWaitsAndEnds()
+    public void GrandmotherWalksHerWaypointsWaitsAndEnds()
     {
         Play.Scene(1);
         var p = Play.Get<PlayerMovement>();
@@ -118,7 +118,7 @@ public class CharactersTests
     }
 
     [Fact]
-    public void C4_GrandmotherRemarksOnTheDistance()
+    public void GrandmotherRemarksOnTheDistance()
     {
         Play.Scene(1);
         var g = Play.Get<Grandma>();
@@ -145,7 +145,7 @@ public class CharactersTests
     }
 
     [Fact]
-    public void C4_DontStopHereReleasesHerWait()
+    public void DontStopHereReleasesHerWait()
     {
         Play.Scene(1);
         var g = Play.Get<Grandma>();
@@ -157,7 +157,7 @@ public class CharactersTests
     }
 
     [Fact]
-    public void C5_CameraFollowsThePairOrTheChildAndSetsTheCursor()
+    public void CameraFollowsThePairOrTheChildAndSetsTheCursor()
     {
         Play.Scene(1);
         var p = Play.Get<PlayerMovement>();
@@ -179,7 +179,7 @@ public class CharactersTests
     }
 
     [Fact]
-    public void C6_MouseTurnsTheCameraEasedAtTheSavedSpeed()
+    public void MouseTurnsTheCameraEasedAtTheSavedSpeed()
     {
         Play.Scene(1);
         var rig = Play.Get<SimpleMouseRotator>();
@@ -196,7 +196,7 @@ public class CharactersTests
     }
 
     [Fact]
-    public void C7_LensTiltAndShiftReachTheProjection()
+    public void LensTiltAndShiftReachTheProjection()
     {
         Play.Scene(1);
         var lens = Play.Get<CameraCorrection>();
@@ -210,7 +210,7 @@ public class CharactersTests
     }
 
     [Fact]
-    public void C8_SpeechBubblesFollowTheSpeaker()
+    public void SpeechBubblesFollowTheSpeaker()
     {
         Play.Scene(1);
         var p = Play.Get<PlayerMovement>();

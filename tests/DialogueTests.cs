@@ -34,7 +34,7 @@ public class DialogueTests
     }
 
     [Fact]
-    public void D1_ForagingAddsAMushroomAndRemovesTheSpot()
+    public void ForagingAddsAMushroomAndRemovesTheSpot()
     {
         Play.Scene(1);
         Play.Input("W 120");
@@ -57,7 +57,7 @@ public class DialogueTests
     }
 
     [Fact]
-    public void D2_CountsLoadInTheNextSceneAndABoleteCountsAsOne()
+    public void CountsLoadInTheNextSceneAndABoleteCountsAsOne()
     {
         Play.Scene(1);
         PlayerPrefs.SetInt("BoleteCount", 1);
@@ -72,7 +72,7 @@ public class DialogueTests
     }
 
     [Fact]
-    public void D3_FirstAnalysisConvertsTheUnknownAndGetsTheAchievement()
+    public void FirstAnalysisConvertsTheUnknownAndGetsTheAchievement()
     {
         Play.Scene(1);
         Play.Input("W 120");
@@ -88,7 +88,7 @@ public class DialogueTests
     }
 
     [Fact]
-    public void D3_AnalysisWaitsForARunningConversation()
+    public void AnalysisWaitsForARunningConversation()
     {
         Play.Scene(1);
         Play.Input("W 120");
@@ -108,7 +108,7 @@ public class DialogueTests
     }
 
     [Fact]
-    public void D5_ConversationRunsWithThePairCloseAndWaitsForThePhone()
+    public void ConversationRunsWithThePairCloseAndWaitsForThePhone()
     {
         Play.Scene(1);
         Play.Input("W 800");
@@ -142,7 +142,7 @@ public class DialogueTests
     }
 
     [Fact]
-    public void D5_DialogueNeedsThePairCloseAndWaitsForOtherCharts()
+    public void DialogueNeedsThePairCloseAndWaitsForOtherCharts()
     {
         Play.Scene(1);
         Place(new Vector3(0, 0, 20), new Vector3(0, 0, 25));
@@ -164,7 +164,7 @@ public class DialogueTests
     }
 
     [Fact]
-    public void D5_StayTriggerRunsAfterASecond()
+    public void StayTriggerRunsAfterASecond()
     {
         Play.Scene(1);
         Play.Get<DialogueTrigger>().triggerType = DialogueTrigger.TriggerType.TriggerStay;
@@ -176,7 +176,7 @@ public class DialogueTests
     }
 
     [Fact]
-    public void D10_LetterOpensOnItsTriggerTypeGoesToReadAndIsDeletedWhenThePairSplits()
+    public void LetterOpensOnItsTriggerTypeGoesToReadAndIsDeletedWhenThePairSplits()
     {
         Play.Scene(1);
         Place(new Vector3(-4, 0, 6), new Vector3(-3, 0, 6));
@@ -203,7 +203,7 @@ public class DialogueTests
     }
 
     [Fact]
-    public void D9_AnimCommandsTakeOldFieldsAndSummarise()
+    public void AnimCommandsTakeOldFieldsAndSummarise()
     {
         Play.Scene(1);
         var anim = Play.Get<Animator>("Grandma");
@@ -223,7 +223,7 @@ public class DialogueTests
     }
 
     [Fact]
-    public void D2_LoadMushroomCountFillsEachVariableType()
+    public void LoadMushroomCountFillsEachVariableType()
     {
         Play.Scene(1);
         var chart = Play.Get<Flowchart>("FoundMushroomChart");
@@ -244,7 +244,7 @@ public class DialogueTests
     }
 
     [Fact]
-    public void D11_ClosenessAchievementOnlyWhenSheStayedAndNotSetTwice()
+    public void ClosenessAchievementOnlyWhenSheStayedAndNotSetTwice()
     {
         Play.Scene(1);
         var steam = Play.Get<LieveOmaSteamThings>();

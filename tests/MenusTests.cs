@@ -16,7 +16,7 @@ public class MenusTests
     static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 
     [Fact]
-    public void M1_OptionsPanelFlipsSelectsAndQuits()
+    public void OptionsPanelFlipsSelectsAndQuits()
     {
         Play.Scene(0);
         Play.Input("click Options");
@@ -30,7 +30,7 @@ public class MenusTests
     }
 
     [Fact]
-    public void M2_SavedSettingsShownAtStart()
+    public void SavedSettingsShownAtStart()
     {
         Play.Scene(0);
         PlayerPrefs.SetInt("InvertedCam", 1);
@@ -55,7 +55,7 @@ public class MenusTests
     }
 
     [Fact]
-    public void M3_ChangedSettingsAreAppliedAndSaved()
+    public void ChangedSettingsAreAppliedAndSaved()
     {
         Play.Scene(0);
         Play.Input("click Options", "set MusicVolume 0.5", "set SfxVolume 0", "set CameraRotationSpeed 2",
@@ -77,7 +77,7 @@ public class MenusTests
     }
 
     [Fact]
-    public void M4_RebindingAKeySavesAndLoadsIt()
+    public void RebindingAKeySavesAndLoadsIt()
     {
         Play.Scene(0);
         Play.Input("click Options", "click AssignLeft");
@@ -101,7 +101,7 @@ public class MenusTests
     }
 
     [Fact]
-    public void M5_PauseMenuOpensAndCloses()
+    public void PauseMenuOpensAndCloses()
     {
         Play.Scene(1);
         Play.Input("wait 40");
@@ -132,7 +132,7 @@ public class MenusTests
     }
 
     [Fact]
-    public void M6_PausePointerFollowsLastInput()
+    public void PausePointerFollowsLastInput()
     {
         Play.Scene(1);
         Play.Input("wait 40", "Escape 1");
@@ -151,7 +151,7 @@ public class MenusTests
     }
 
     [Fact]
-    public void M7_BackToMenuFadesThenLoadsMenu()
+    public void BackToMenuFadesThenLoadsMenu()
     {
         Play.Scene(1);
         Play.Input("wait 40", "Escape 1", "click BackToMenu");
@@ -167,7 +167,7 @@ public class MenusTests
     }
 
     [Fact]
-    public void M8_CreditsFadeOnInputThenMenu()
+    public void CreditsFadeOnInputThenMenu()
     {
         Play.Scene(2);
         RenderSettings.fogEndDistance = 1;
@@ -195,7 +195,7 @@ public class MenusTests
     }
 
     [Fact]
-    public void M9_KioskIdlePausesThenReturnsToMenu()
+    public void KioskIdlePausesThenReturnsToMenu()
     {
         Play.Scene(1);
         Kiosk();
@@ -218,7 +218,7 @@ public class MenusTests
     }
 
     [Fact]
-    public void M9_KioskPauseHeldOverThreeSecondsGoesToMenu()
+    public void KioskPauseHeldOverThreeSecondsGoesToMenu()
     {
         Play.Scene(1);
         Kiosk();
@@ -230,7 +230,7 @@ public class MenusTests
     }
 
     [Fact]
-    public void M10_CursorFollowsMouseAndTriggerButtonClicks()
+    public void CursorFollowsMouseAndTriggerButtonClicks()
     {
         Play.Scene(1);
         Play.Input("wait 40", "Escape 1", "mouse 300 200");
@@ -248,7 +248,7 @@ public class MenusTests
     }
 
     [Fact]
-    public void M11_DeletePlayerPrefsWipesSettings()
+    public void DeletePlayerPrefsWipesSettings()
     {
         Play.Scene(0);
         Play.Input("set MusicVolume 0.2", "click Options", "click AssignLeft", "J 1");

@@ -30,7 +30,7 @@ public class SoundTests
     }
 
     [Fact]
-    public void S1_QueuedClipsWaitForTheLoopPointAndOldOnesPlayOut()
+    public void QueuedClipsWaitForTheLoopPointAndOldOnesPlayOut()
     {
         Play.Scene(1);
         Play.Input("wait 120");
@@ -53,7 +53,7 @@ public class SoundTests
     }
 
     [Fact]
-    public void S1_QueueMusicMakesAManagerThatCanStayBehind()
+    public void QueueMusicMakesAManagerThatCanStayBehind()
     {
         Play.Scene(2);
         // A channel above 0 queued twice with no channel 0 waits for its own old pass.
@@ -78,7 +78,7 @@ public class SoundTests
     }
 
     [Fact]
-    public void S2_StepsSoundAndLeaveTenPrintsThatFadeAway()
+    public void StepsSoundAndLeaveTenPrintsThatFadeAway()
     {
         Play.Scene(1);
         var feet = Play.Get<Footsteps>();
@@ -100,7 +100,7 @@ public class SoundTests
     }
 
     [Fact]
-    public void S2_NoStepWhenSlowCoolingDownOrOffTheGround()
+    public void NoStepWhenSlowCoolingDownOrOffTheGround()
     {
         Play.Scene(1);
         var player = Play.Get<Footsteps>().gameObject;
@@ -115,7 +115,7 @@ public class SoundTests
     }
 
     [Fact]
-    public void S3_BrookEmitsParticlesWhileItSounds()
+    public void BrookEmitsParticlesWhileItSounds()
     {
         Play.Scene(1);
         var brook = Play.Get<AudioSource>("Brook");
@@ -128,7 +128,7 @@ public class SoundTests
     }
 
     [Fact]
-    public void S4_ReflectionsRenderWithTheirOwnFog()
+    public void ReflectionsRenderWithTheirOwnFog()
     {
         Play.Scene(1);
         var mirror = Play.Get<ReflectionCamera>();
@@ -148,7 +148,7 @@ public class SoundTests
     }
 
     [Fact]
-    public void S5_LeavesFlickerWhilePausedAndQuitSavesASmallWindow()
+    public void LeavesFlickerWhilePausedAndQuitSavesASmallWindow()
     {
         Play.Scene(1);
         var leaves = Play.Get<VertexDeformFramerate>().FauxFixeMaterial;
@@ -171,7 +171,7 @@ public class SoundTests
     }
 
     [Fact]
-    public void S6_WaterScrollsAndWraps()
+    public void WaterScrollsAndWraps()
     {
         Play.Scene(1);
         Play.Input("wait 660");
@@ -181,7 +181,7 @@ public class SoundTests
     }
 
     [Fact]
-    public void S7_GateOpensTrailerShowsAndPreviewSeesTheNewScene()
+    public void GateOpensTrailerShowsAndPreviewSeesTheNewScene()
     {
         Play.Scene(1);
         Play.Get<PlayerMovement>().transform.position = new Vector3(0, 0, 26);
@@ -203,7 +203,7 @@ public class SoundTests
     }
 
     [Fact]
-    public void S8_FpsShownAndGTogglesSlowMotion()
+    public void FpsShownAndGTogglesSlowMotion()
     {
         Play.Scene(1);
         Play.Input("wait 120");
